@@ -9,6 +9,7 @@ public class Scene
 {
 	public LevelController level;
 	public GameObject camera;
+	public PoolManager pool;
 	public FlameStrike flameStrike;
 	public UIGemsShopPanel shop;
 	public UIMessageBoxPanel messageBox;
@@ -51,7 +52,8 @@ public class Scene
 		var fireball = EffectTemplate(pool, "Fireball", 1, 0.3f, true);
 		var splash = EffectTemplate(pool, "FlameSplash", 1, 0.5f, false);
 		var ground = EffectTemplate(pool, "FlameGround", 1, 1, true);
-		pool.AddComponent<PoolManager>().effectTemplates = new Effect[] { fireball, splash, ground };
+		this.pool = pool.AddComponent<PoolManager>();
+		this.pool.effectTemplates = new Effect[] { fireball, splash, ground };
 
 		flameStrike = Child<FlameStrike>(null, "FlameStrike");
 		flameStrike.detonateSound = new AudioClip { name = "detonate" };

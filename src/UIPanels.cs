@@ -65,7 +65,8 @@ public abstract class UIPanelObject : MonoBehaviour
 
     private void Show(UIPanelObject aTargetPanel, int aDepth)
     {
-        previousPanel = aTargetPanel;
+        // Shown again above itself, it keeps the panel it returns to.
+        if (aTargetPanel != this) previousPanel = aTargetPanel;
         SetDepth(aDepth);
         gameObject.SetActive(true);
     }

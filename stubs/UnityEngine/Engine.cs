@@ -58,7 +58,7 @@ namespace UnityEngine
 	{
 		public static T Load<T>(string path) where T : TextAsset
 		{
-			string file = Path.Combine(AppContext.BaseDirectory, "Resources", path + ".xml");
+			string file = Path.Combine(AppContext.BaseDirectory, "Assets", "Resources", path + ".xml");
 			return File.Exists(file) ? (T)new TextAsset(File.ReadAllText(file)) : null;
 		}
 	}
