@@ -193,7 +193,7 @@ public static class Program
 		Console.WriteLine(string.Format("{0}: parent={1} localPosition={2} position={3} localRotation={4} localScale={5}", t.name, t.parent == null ? "none" : t.parent.name, t.localPosition, t.position, t.localRotation, t.localScale));
 	}
 
-	static void Root(string aKind)
+	public static ShurikenEffect Root(string aKind)
 	{
 		var go = new GameObject(aKind);
 		var particles = go.AddComponent<ParticleSystem>();
@@ -207,6 +207,7 @@ public static class Program
 		}
 		roots.Add(root);
 		Console.WriteLine(aKind + " effect placed; it starts on the next frame");
+		return root;
 	}
 
 	static void PrintRoots()
