@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Text.Json;
 
 namespace UnityEngine
 {
@@ -63,10 +64,29 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>Kept in memory for the run.</summary>
+	/// <summary>Kept in memory, and in the file named by SavePath when there is one.</summary>
 	public static class PlayerPrefs
 	{
 		static readonly Dictionary<string, string> values = new Dictionary<string, string>();
+		static string savePath;
+
+		/// <summary>The file the values are loaded from, if it exists, and written back to on each change.</summary>
+		public static string SavePath
+		{
+			get { return savePath; }
+			set
+			{
+				savePath = value;
+				if (savePath != null && File.Exists(savePath))
+					foreach (KeyValuePair<string, string> pair in JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(savePath)))
+						values[pair.Key] = pair.Value;
+			}
+		}
+
+		static void Save()
+		{
+			if (savePath != null) File.WriteAllText(savePath, JsonSerializer.Serialize(values));
+		}
 
 		public static string GetString(string key, string defaultValue)
 		{
@@ -74,9 +94,9 @@ namespace UnityEngine
 			return values.TryGetValue(key, out value) ? value : defaultValue;
 		}
 
-		public static void SetString(string key, string value) { values[key] = value; }
+		public static void SetString(string key, string value) { values[key] = value; Save(); }
 
-		public static void DeleteKey(string key) { values.Remove(key); }
+		public static void DeleteKey(string key) { values.Remove(key); Save(); }
 	}
 
 	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
