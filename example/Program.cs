@@ -25,7 +25,6 @@ public static class Program
 
 	public static void Main()
 	{
-		CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
 		PlayerPrefs.SavePath = "PlayerPrefs.json";
 		scene = new Scene();
 		Console.WriteLine("Scene ready. Commands are listed in README.md; 'quit' ends.");

@@ -88,7 +88,7 @@ public class ParsePopUpMsg
         showFrequency = frequency;
         nextTime = new TimeSpan(timeInterval.Ticks);
 
-        // Only weekly pop-ups take their due time from storage, so the others restart their
+        // Weekly and daily pop-ups take their due time from storage, so the others restart their
         // schedule each launch.
         if (showFrequency == PopupFrequency.ONCE_IN_WEEK)
         {
@@ -110,7 +110,7 @@ public class ParsePopUpMsg
                     timeWasShown = DateTime.Now;
                     break;
                 case PopupFrequency.ONCE_IN_DAY:
-                    timeWasShown = DateTime.Now;
+                    LoadDate();
                     break;
                 default:
                     timeWasShown = DateTime.Now;

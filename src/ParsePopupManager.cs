@@ -115,8 +115,8 @@ public class ParsePopupManager : MonoBehaviour
         int i;
         for (i = 0; i < Instance.popupsPool.Count; i++)
         {
-            // Hashtable.Add throws if two pool entries share an ID.
-            tmpobj.Add(Instance.popupsPool[i].ID, Instance.popupsPool[i].ShowFrequency.ToString());
+            // Two pool entries that share an ID give one table entry.
+            tmpobj[Instance.popupsPool[i].ID] = Instance.popupsPool[i].ShowFrequency.ToString();
             unuserdObjects.Remove(Instance.popupsPool[i].ID);
         }
 

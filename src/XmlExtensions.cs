@@ -80,10 +80,9 @@ public static class XmlExtensions
 		float result = aDefaultValue;
 		try
 		{
-			// float.Parse uses the current culture, so "1.5" may fail to parse under a
-			// comma-decimal locale and fall back to the default.
+			// Read with the invariant culture, so "1.5" means the same under any locale.
 			if (aNode.Attributes != null)
-				result = float.Parse(aNode.Attributes[anAttributeName].Value);
+				result = float.Parse(aNode.Attributes[anAttributeName].Value, System.Globalization.CultureInfo.InvariantCulture);
 		}
 		catch (Exception) {}
 

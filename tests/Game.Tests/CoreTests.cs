@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Xml;
 using Assets.Scripts.Signals;
@@ -99,6 +100,10 @@ public class XmlExtensionsTests
 		Assert.Equal(5u, node.GetUintAttributeValue("count"));
 		Assert.Equal(5L, node.GetLongAttributeValue("count"));
 		Assert.Equal(1.5f, node.GetFloatAttributeValue("rate"));
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		Assert.Equal(1.5f, node.GetFloatAttributeValue("rate"));
+		CultureInfo.CurrentCulture = culture;
 		Assert.True(node.GetBoolAttributeValue("on"));
 		Assert.Equal("5", node.GetStringAttributeValue("count"));
 		Assert.Equal(Space.Self, node.GetEnumAttributeValue(typeof(Space), "space"));

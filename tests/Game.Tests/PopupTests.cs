@@ -67,12 +67,15 @@ public class PopupTests
 	}
 
 	[Fact]
-	public void TimedPopupsWaitTheirIntervalAndWeeklyOnesTheirSavedDueTime()
+	public void TimedPopupsWaitTheirIntervalAndWeeklyAndDailyOnesTheirSavedDueTime()
 	{
 		PlayerPrefs.SetString("weekly_seen_next_time", DateTime.Now.AddDays(3).Ticks.ToString());
+		PlayerPrefs.SetString("daily_seen_next_time", DateTime.Now.AddHours(3).Ticks.ToString());
 		ParsePopUpMsg seen = Added("weekly_seen", "once_week"), fresh = Added("weekly_fresh", "once_week"), timed = Added("timed", "5minutes");
+		ParsePopUpMsg daily = Added("daily_seen", "once_day");
 		Check();
 		Assert.False(seen.isWasShown);
+		Assert.False(daily.isWasShown);
 		Assert.True(fresh.isWasShown);
 		Assert.InRange(Saved("weekly_fresh") - DateTime.Now.AddDays(7).Ticks, -TimeSpan.TicksPerSecond * 5, 0);
 		Assert.False(timed.isWasShown);
@@ -85,6 +88,7 @@ public class PopupTests
 		PlayerPrefs.SetString("PARSE_POPUP_OBJECT_TABLE", "{\"old\":\"ONCE_IN_DAY\",\"kept\":\"ONCE_IN_WEEK\"}");
 		PlayerPrefs.SetString("old_next_time", "1");
 		PlayerPrefs.SetString("kept_next_time", DateTime.Now.AddDays(3).Ticks.ToString());
+		Added("kept", "once_week");
 		Added("kept", "once_week");
 		ParsePopupManager.saveKay();
 		Assert.Null(PlayerPrefs.GetString("old_next_time", null));
