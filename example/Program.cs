@@ -142,7 +142,7 @@ public static class Program
 				ParsePopupManager.AddPopup(p[0], p[1], p[2], p[3], p[4]);
 				popupIds.Add(p[0]);
 				break;
-			case "savekeys": ParsePopupManager.saveKay(); PrintKeys(); break;
+			case "savekeys": ParsePopupManager.SaveKeys(); PrintKeys(); break;
 			case "keys": PrintKeys(); break;
 			default: Console.WriteLine("Unknown command: " + a[0]); return;
 		}

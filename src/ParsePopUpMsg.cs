@@ -7,7 +7,7 @@ using System;
 /// </summary>
 public class ParsePopUpMsg
 {
-    private const string NEXT_TIME_KAY = "_next_time";
+    private const string NEXT_TIME_KEY = "_next_time";
 
     public enum PopupFrequency
     {
@@ -30,9 +30,9 @@ public class ParsePopUpMsg
 
     public bool isWasShown = false;
 
-    public DateTime timeWasShown = DateTime.Now;
+    public DateTime nextShowTime = DateTime.Now;
 
-    public TimeSpan nextTime = new TimeSpan(0, 1, 0);
+    public TimeSpan showInterval = new TimeSpan(0, 1, 0);
 
     public string ID
     {
@@ -61,7 +61,7 @@ public class ParsePopUpMsg
     public bool IsItTime()
     {
         SaveDate();
-        if (DateTime.Now.Ticks - timeWasShown.Ticks > 0 && !isWasShown)
+        if (DateTime.Now.Ticks - nextShowTime.Ticks > 0 && !isWasShown)
             return true;
 
         return false;
@@ -74,19 +74,19 @@ public class ParsePopUpMsg
     public void WasShown()
     {
         isWasShown = true;
-        timeWasShown = new DateTime(DateTime.Now.Ticks + nextTime.Ticks);
-        PlayerPrefs.SetString(objectId + NEXT_TIME_KAY, timeWasShown.Ticks.ToString());
+        nextShowTime = new DateTime(DateTime.Now.Ticks + showInterval.Ticks);
+        PlayerPrefs.SetString(objectId + NEXT_TIME_KEY, nextShowTime.Ticks.ToString());
         SaveDate();
     }
 
-    public void Int(string oID, string hText, string bText, string wName, PopupFrequency frequency, TimeSpan timeInterval)
+    public void Init(string oID, string hText, string bText, string wName, PopupFrequency frequency, TimeSpan timeInterval)
     {
         objectId = oID;
         headText = hText;
         bodyText = bText;
         wndName = wName;
         showFrequency = frequency;
-        nextTime = new TimeSpan(timeInterval.Ticks);
+        showInterval = timeInterval;
 
         // Weekly and daily pop-ups take their due time from storage, so the others restart their
         // schedule each launch.
@@ -101,19 +101,19 @@ public class ParsePopUpMsg
                 case PopupFrequency.AFTER_5MIN_IN_GAME:
                     // A 5-minute pop-up becomes due 5 minutes after it is added, counted by wall
                     // clock.
-                    timeWasShown = new DateTime(DateTime.Now.Ticks + timeInterval.Ticks);
+                    nextShowTime = new DateTime(DateTime.Now.Ticks + timeInterval.Ticks);
                     break;
                 case PopupFrequency.AFTER_15MIN_IN_GAME:
-                    timeWasShown = new DateTime(DateTime.Now.Ticks + timeInterval.Ticks);
+                    nextShowTime = new DateTime(DateTime.Now.Ticks + timeInterval.Ticks);
                     break;
                 case PopupFrequency.AT_START:
-                    timeWasShown = DateTime.Now;
+                    nextShowTime = DateTime.Now;
                     break;
                 case PopupFrequency.ONCE_IN_DAY:
                     LoadDate();
                     break;
                 default:
-                    timeWasShown = DateTime.Now;
+                    nextShowTime = DateTime.Now;
                     break;
             }
         }
@@ -124,13 +124,13 @@ public class ParsePopUpMsg
     /// </summary>
     public void ReInitTime()
     {
-        timeWasShown = new DateTime(DateTime.Now.Ticks - nextTime.Ticks);
+        nextShowTime = new DateTime(DateTime.Now.Ticks - showInterval.Ticks);
     }
 
 
     private void SaveDate()
     {
-        PlayerPrefs.SetString(objectId + NEXT_TIME_KAY, timeWasShown.Ticks.ToString());
+        PlayerPrefs.SetString(objectId + NEXT_TIME_KEY, nextShowTime.Ticks.ToString());
     }
 
     /// <summary>
@@ -139,35 +139,35 @@ public class ParsePopUpMsg
     private long LoadDate()
     {
         long ticks = 0;
-        if (Int64.TryParse(PlayerPrefs.GetString(objectId + NEXT_TIME_KAY, "0"), out ticks))
+        if (Int64.TryParse(PlayerPrefs.GetString(objectId + NEXT_TIME_KEY, "0"), out ticks))
         {
             if (ticks > 0)
             {
-                Debug.Log("Loading time kay for:" + objectId + "   " + new DateTime(ticks));
-                timeWasShown = new DateTime(ticks);
+                Debug.Log("Loading time key for:" + objectId + "   " + new DateTime(ticks));
+                nextShowTime = new DateTime(ticks);
             }
             else
             {
-                Debug.Log("Creating time kay for:" + objectId);
-                timeWasShown = DateTime.Now;
+                Debug.Log("Creating time key for:" + objectId);
+                nextShowTime = DateTime.Now;
             }
         }
         else
         {
-            Debug.Log("Creating time kay for:" + objectId);
-            timeWasShown = DateTime.Now;
+            Debug.Log("Creating time key for:" + objectId);
+            nextShowTime = DateTime.Now;
         }
 
 
-        return timeWasShown.Ticks;
+        return nextShowTime.Ticks;
     }
 
     /// <summary>
     /// Takes a pop-up ID and removes only its stored due time.
     /// </summary>
-    public static void DeleteObject(string kay)
+    public static void DeleteObject(string key)
     {
-        PlayerPrefs.DeleteKey(kay + NEXT_TIME_KAY);
+        PlayerPrefs.DeleteKey(key + NEXT_TIME_KEY);
     }
 
 }

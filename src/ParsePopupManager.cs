@@ -6,7 +6,7 @@ using System;
 public class ParsePopupManager : MonoBehaviour 
 {
     private const string PARSE_POPUP_TABLE = "PARSE_POPUP_OBJECT_TABLE";
-    public float Ticks = 0; //timmer for update
+    public float Ticks = 0; //timer for update
 	
     //------------------------------
     //Singleton
@@ -36,55 +36,55 @@ public class ParsePopupManager : MonoBehaviour
 
 
     /// <summary>
-    /// Add new popup window with kay "_next_time" for showFrequency for save last use time of window.
+    /// Add new popup window with key "_next_time" for showFrequency for save last use time of window.
     /// </summary>
-    /// <param name="oID">Unical popup ID</param>
+    /// <param name="oID">Unique popup ID</param>
     /// <param name="hText">Head text!</param>
     /// <param name="bText">Body Text</param>
-    /// <param name="wName">Window desain name</param>
+    /// <param name="wName">Window design name</param>
     /// <param name="frequency">Frequency type</param>
     public static  void AddPopup(string oID, string hText, string bText, string wName, string frequency)
     {
         // Maps the remote frequency text to a type and interval; unknown text falls back to daily.
         if (Instance != null)
         {
-            ParsePopUpMsg.PopupFrequency _cr;
+            ParsePopUpMsg.PopupFrequency frequencyType;
 
             TimeSpan timeInterval;
-            ParsePopUpMsg tmpPop = new ParsePopUpMsg();
+            ParsePopUpMsg popup = new ParsePopUpMsg();
             switch (frequency)
             {
                 case ("At_startup"):
-                    _cr = ParsePopUpMsg.PopupFrequency.AT_START;
+                    frequencyType = ParsePopUpMsg.PopupFrequency.AT_START;
                     timeInterval = new TimeSpan(0, 0, 0);
                     break;
                 case ("5minutes"):
-                    _cr = ParsePopUpMsg.PopupFrequency.AFTER_5MIN_IN_GAME;
+                    frequencyType = ParsePopUpMsg.PopupFrequency.AFTER_5MIN_IN_GAME;
                     timeInterval = new TimeSpan(0, 5, 0);
                     break;
                 case ("15minutes"):
-                    _cr = ParsePopUpMsg.PopupFrequency.AFTER_15MIN_IN_GAME;
+                    frequencyType = ParsePopUpMsg.PopupFrequency.AFTER_15MIN_IN_GAME;
                     timeInterval = new TimeSpan(0, 15, 0);
                     break;
                 case ("once_week"):
-                    _cr = ParsePopUpMsg.PopupFrequency.ONCE_IN_WEEK;
+                    frequencyType = ParsePopUpMsg.PopupFrequency.ONCE_IN_WEEK;
                     timeInterval = new TimeSpan(7, 0, 0,0);
                     break;
                 case ("once_day"):
-                    _cr = ParsePopUpMsg.PopupFrequency.ONCE_IN_DAY;
+                    frequencyType = ParsePopUpMsg.PopupFrequency.ONCE_IN_DAY;
                     timeInterval = new TimeSpan(1, 0, 0, 0);
                     break;
                 default:
-                    _cr = ParsePopUpMsg.PopupFrequency.ONCE_IN_DAY;
+                    frequencyType = ParsePopUpMsg.PopupFrequency.ONCE_IN_DAY;
                     timeInterval = new TimeSpan(1, 0, 0, 0);
                     break;
             }
             
-            tmpPop.Int(oID, hText, bText, wName, _cr, timeInterval);
+            popup.Init(oID, hText, bText, wName, frequencyType, timeInterval);
             // Nothing checks for duplicates, so adding the same ID twice puts two entries in the
             // pool.
-            Instance.popupsPool.Add(tmpPop);
-            UnityEngine.Debug.LogWarning("Was added in pool  " + _cr.ToString() + "   " + new DateTime(DateTime.Now.Ticks + timeInterval.Ticks));
+            Instance.popupsPool.Add(popup);
+            UnityEngine.Debug.LogWarning("Was added in pool  " + frequencyType.ToString() + "   " + new DateTime(DateTime.Now.Ticks + timeInterval.Ticks));
         }
         else
         {
@@ -93,43 +93,40 @@ public class ParsePopupManager : MonoBehaviour
     }
     
     /// <summary>
-    /// Optimization of memory! for decrising memory count KAY,
-    /// We use this KAy for  ParsePopUpMsg - saving in PlayerPrefs our data for next use and data of showing _last_time.
+    /// Optimization of memory! for decreasing memory count KEY,
+    /// We use this KEY for  ParsePopUpMsg - saving in PlayerPrefs our data for next use and data of showing _last_time.
     /// 
     /// </summary>
-    public static void saveKay()
+    public static void SaveKeys()
     {
-        string jsonOldUsingPopups;
-        //get bafore info from preffs
-        jsonOldUsingPopups = PlayerPrefs.GetString(PARSE_POPUP_TABLE, string.Empty);
-        Hashtable unuserdObjects;
-        unuserdObjects = new Hashtable();
+        //get before info from prefs
+        string jsonOldUsingPopups = PlayerPrefs.GetString(PARSE_POPUP_TABLE, string.Empty);
+        Hashtable unusedObjects = new Hashtable();
 
         // On first run there is no table, so nothing is deleted.
         if (jsonOldUsingPopups != string.Empty)
         {
-            unuserdObjects = (Hashtable)GA_MiniJSON.JsonDecode(jsonOldUsingPopups);
+            unusedObjects = (Hashtable)GA_MiniJSON.JsonDecode(jsonOldUsingPopups);
         }
 
-        Hashtable tmpobj = new Hashtable();
-        int i;
-        for (i = 0; i < Instance.popupsPool.Count; i++)
+        Hashtable usedObjects = new Hashtable();
+        for (int i = 0; i < Instance.popupsPool.Count; i++)
         {
             // Two pool entries that share an ID give one table entry.
-            tmpobj[Instance.popupsPool[i].ID] = Instance.popupsPool[i].ShowFrequency.ToString();
-            unuserdObjects.Remove(Instance.popupsPool[i].ID);
+            usedObjects[Instance.popupsPool[i].ID] = Instance.popupsPool[i].ShowFrequency.ToString();
+            unusedObjects.Remove(Instance.popupsPool[i].ID);
         }
 
         // Only IDs left after removing the current ones remain here, i.e. pop-ups no longer
         // defined.
-        foreach (string varr in unuserdObjects.Keys)
+        foreach (string id in unusedObjects.Keys)
         {
-            ParsePopUpMsg.DeleteObject(varr);
+            ParsePopUpMsg.DeleteObject(id);
         }
 
        
 
-        string json = GA_MiniJSON.JsonEncode(tmpobj);
+        string json = GA_MiniJSON.JsonEncode(usedObjects);
         PlayerPrefs.SetString(PARSE_POPUP_TABLE, json);
     }
 

@@ -61,7 +61,7 @@ public class PopupTests
 		foreach (var pair in expected)
 		{
 			ParsePopUpMsg popup = Added("map_" + pair.Key, pair.Key);
-			Assert.Equal(pair.Value, Tuple.Create(popup.ShowFrequency, popup.nextTime));
+			Assert.Equal(pair.Value, Tuple.Create(popup.ShowFrequency, popup.showInterval));
 		}
 		Check();
 	}
@@ -79,7 +79,7 @@ public class PopupTests
 		Assert.True(fresh.isWasShown);
 		Assert.InRange(Saved("weekly_fresh") - DateTime.Now.AddDays(7).Ticks, -TimeSpan.TicksPerSecond * 5, 0);
 		Assert.False(timed.isWasShown);
-		Assert.InRange(timed.timeWasShown - DateTime.Now, TimeSpan.FromMinutes(4.9), TimeSpan.FromMinutes(5));
+		Assert.InRange(timed.nextShowTime - DateTime.Now, TimeSpan.FromMinutes(4.9), TimeSpan.FromMinutes(5));
 	}
 
 	[Fact]
@@ -90,7 +90,7 @@ public class PopupTests
 		PlayerPrefs.SetString("kept_next_time", DateTime.Now.AddDays(3).Ticks.ToString());
 		Added("kept", "once_week");
 		Added("kept", "once_week");
-		ParsePopupManager.saveKay();
+		ParsePopupManager.SaveKeys();
 		Assert.Null(PlayerPrefs.GetString("old_next_time", null));
 		Assert.NotEqual(0, Saved("kept"));
 		var table = (Hashtable)GA_MiniJSON.JsonDecode(PlayerPrefs.GetString("PARSE_POPUP_OBJECT_TABLE", string.Empty));
