@@ -132,7 +132,7 @@ public static class Program
 			case "video": scene.shop.OnFyberWatchVideo(); PrintShop(); break;
 			case "videoavailable": MonoSingleton<SponsorPayManager>.Instance.IsRewardVideoAvailable = true; PrintShop(); break;
 			case "requests": Build.HasRequests = On(a[1]); break;
-			case "monetization": Build.IsMonetizaionOn = On(a[1]); break;
+			case "monetization": Build.IsMonetizationOn = On(a[1]); break;
 			case "pause": GameManager.CurrentGameState = On(a[1]) ? GameState.PauseGame : GameState.Game; break;
 			case "internet": Application.internetReachability = On(a[1]) ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable; break;
 			case "store": Store.IsReachable = On(a[1]); break;

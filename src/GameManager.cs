@@ -60,5 +60,5 @@ public class GameManager : MonoSingleton<GameManager>
 public static class Build
 {
     public static bool HasRequests = true;
-    public static bool IsMonetizaionOn = true;
+    public static bool IsMonetizationOn = true;
 }

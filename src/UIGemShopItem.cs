@@ -2,13 +2,13 @@ using UnityEngine;
 
 public class UIGemShopItem : UIShopItem
 {
-    private delegate void RefreshButtonDelegat();
+    private delegate void RefreshButtonDelegate();
 
     /// <summary>
     /// Shared by every entry: holds the Index of the one highlighted entry, so at most one entry
     /// shows as selected.
     /// </summary>
-    private static int currentID = 0;
+    private static int currentIndex = 0;
     private Monetization.ItemType itemType;
     private int index = 0; // item id
     private int bonus = 0;
@@ -20,7 +20,7 @@ public class UIGemShopItem : UIShopItem
     /// Static multicast list of every live entry's RefreshButton; the empty delegate lets OnClick
     /// invoke it without a null check.
     /// </summary>
-    private static RefreshButtonDelegat refreshButton_delegat = delegate { };
+    private static RefreshButtonDelegate refreshButtonDelegate = delegate { };
 
     public GameObject promoObject;
     public GameObject crystalSprite;
@@ -28,9 +28,9 @@ public class UIGemShopItem : UIShopItem
     public GameObject starSprite;
     public UILabel promoLable;
 
-    public static int GetCurrentIndex {
-        get { return currentID; }
-        set { currentID = value; }
+    public static int CurrentIndex {
+        get { return currentIndex; }
+        set { currentIndex = value; }
     }
 
     public int Index {
@@ -109,7 +109,7 @@ public class UIGemShopItem : UIShopItem
         // Pressing an unselected entry keeps its normal look, so only selection changes the
         // sprite.
         thisUIButton.pressedSprite = normalSprite;
-        refreshButton_delegat += RefreshButton;
+        refreshButtonDelegate += RefreshButton;
         // Applies the current selection at once, so an entry created after a click still shows the
         // right state.
         RefreshButton();
@@ -119,7 +119,7 @@ public class UIGemShopItem : UIShopItem
     {
         // Selected entries show the saved pressed look in all three states; others show the saved
         // normal look.
-        if (currentID == index)
+        if (currentIndex == index)
 			thisUIButton.normalSprite = thisUIButton.hoverSprite = thisUIButton.pressedSprite = pressedSprite;
         else
 			thisUIButton.normalSprite = thisUIButton.hoverSprite = thisUIButton.pressedSprite = normalSprite;
@@ -127,13 +127,13 @@ public class UIGemShopItem : UIShopItem
 
     public void OnClick()
     {
-        currentID = index;
+        currentIndex = index;
         // Refreshes every subscribed entry, clearing the previous highlight and setting this one.
-        refreshButton_delegat();
+        refreshButtonDelegate();
     }
 
     void OnDestroy() {
         // Unsubscribes so a destroyed entry is not refreshed by later clicks.
-        refreshButton_delegat -= RefreshButton;
+        refreshButtonDelegate -= RefreshButton;
     }
 }

@@ -43,7 +43,7 @@ public class UIGemsShopPanel : UIBaseDialog
     /// <summary>
     /// Lazily fetches the UIPanel from the scroll view when none is assigned in the inspector.
     /// </summary>
-    UIPanel GetScrollViewPanel
+    UIPanel ScrollViewPanel
     {
         get
         {
@@ -106,7 +106,7 @@ public class UIGemsShopPanel : UIBaseDialog
 
     private static void Show(UIPanelObject aTargetPanel, bool insteadTargetPanel, EventDelegate.Callback onOkCallback, EventDelegate.Callback onCancelCallback, string aTitle, string aDescription)
     {
-        if(!Build.IsMonetizaionOn)
+        if(!Build.IsMonetizationOn)
         {
             return;
         }
@@ -156,17 +156,17 @@ public class UIGemsShopPanel : UIBaseDialog
         base.SetDepth(aDepth);
         // The scroll view panel sits one level above the dialog so its cells draw over the dialog
         // background; MaxDepth then reports one more than that.
-        this.GetScrollViewPanel.depth = 1 + aDepth;
+        this.ScrollViewPanel.depth = 1 + aDepth;
     }
     public override int MaxDepth
     {
         get
         {
-            return this.GetScrollViewPanel.depth + 1;
+            return this.ScrollViewPanel.depth + 1;
         }
     }
 
-    void AddObject(int index, string market_id, int amount = 0, int price = 0, string currency = "0", int bonus = 0, Monetization.ItemType type = Monetization.ItemType.IAP_NONE)
+    void AddObject(int index, string marketId, int amount = 0, int price = 0, string currency = "0", int bonus = 0, Monetization.ItemType type = Monetization.ItemType.IAP_NONE)
     {
         UIGemShopItem item = null;
 
@@ -186,7 +186,7 @@ public class UIGemsShopPanel : UIBaseDialog
             item.Bonus = bonus;
             item.Currency = ConstantManager.SetPriceSymbol(currency);
             item.Index = index;
-            item.marketId = market_id;
+            item.marketId = marketId;
             item.Type = type;
 
             // Zero-padded to eight digits so the name sorts by amount as text, e.g. 50 becomes
@@ -197,9 +197,9 @@ public class UIGemsShopPanel : UIBaseDialog
         newObject.transform.localScale = cellObject.transform.localScale;
     }
 
-    void UpdateShopOjects(int index, int amount = 0, int price = 0, string currency = "0", int bonus = 0)
+    void UpdateShopObjects(int index, int amount = 0, int price = 0, string currency = "0", int bonus = 0)
     {
-        // The index here addresses cellList, yet line 195 also writes it into Index, which
+        // The index here addresses cellList, yet it is also written into Index below, which
         // AddObject fills from the Monetization list; the two differ once a pack is skipped.
         cellList[index].Amount = amount;
         cellList[index].Price = price;
@@ -238,7 +238,7 @@ public class UIGemsShopPanel : UIBaseDialog
                             minGemCount = shopItem.count;
                             // Stores the Monetization list index, not the position in cellList,
                             // because OnOk passes this value to PurchaseShopItem.
-                            UIGemShopItem.GetCurrentIndex = i;
+                            UIGemShopItem.CurrentIndex = i;
                         }
                     }
                 }
@@ -261,7 +261,7 @@ public class UIGemsShopPanel : UIBaseDialog
         // With no listed packs, OK does nothing and the dialog stays open.
         if (cellList.Count > 0)
         {
-            Monetization.PurchaseShopItem(UIGemShopItem.GetCurrentIndex, OnBuyGems);
+            Monetization.PurchaseShopItem(UIGemShopItem.CurrentIndex, OnBuyGems);
         }
     }
 

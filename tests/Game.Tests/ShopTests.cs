@@ -11,7 +11,7 @@ public class ShopTests : System.IDisposable
 
 	public void Dispose()
 	{
-		Build.HasRequests = Build.IsMonetizaionOn = Store.IsReachable = true;
+		Build.HasRequests = Build.IsMonetizationOn = Store.IsReachable = true;
 		Store.Checkout = aMarketId => false;
 		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		GameManager.CurrentGameState = GameState.Game;
@@ -86,7 +86,7 @@ public class ShopTests : System.IDisposable
 		Assert.StartsWith("No connection to the store", scene.messageBox.labelText.text);
 		Assert.False(scene.shop.IsShown);
 		scene.messageBox.ShowPrevious(0);
-		Build.IsMonetizaionOn = false;
+		Build.IsMonetizationOn = false;
 		Buy();
 		Assert.Null(UIManager.TopPanel);
 	}
