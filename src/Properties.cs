@@ -6,9 +6,7 @@ public static class Properties
 {
 	public static T Load<T>(string aFileName) where T : IXmlSerializable, new()
 	{
-		// For a reference type, default(T) is null, so a new T is built; for a value type,
-		// default(T) is already a usable instance.
-		T result = default(T) == null ? new T() : default(T);
+		T result = new T();
 		// Deserialize can receive null when the file name is empty or loading fails, so
 		// implementations must accept a null element.
 		result.Deserialize(LoadFromXml(aFileName));
